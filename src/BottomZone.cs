@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Any collider entering this trigger ends the game.
+/// </summary>
+public class BottomZone : MonoBehaviour
+{
+    private void OnTriggerEnter2D(Collider2D col)
+    {
+        GameLogic.i.GameOver();
+    }
+}
