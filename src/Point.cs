@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Point : MonoBehaviour
+{
+    public SpriteRenderer visual;
+}
