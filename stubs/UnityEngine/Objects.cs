@@ -255,9 +255,9 @@ namespace UnityEngine
             Time.time = 0f;
         }
 
-        internal static List<MonoBehaviour> Behaviours()
+        internal static IEnumerable<Component> Behaviours()
         {
-            return objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+            return objects.SelectMany(o => o.components);
         }
 
         internal static void Each(IEnumerable<Component> components, Action<MonoBehaviour> action)
@@ -269,6 +269,17 @@ namespace UnityEngine
                     action(behaviour);
                 }
             }
+        }
+
+        static void Send(string methodName)
+        {
+            Each(Behaviours(), b =>
+            {
+                if (b.enabled)
+                {
+                    b.Call(methodName);
+                }
+            });
         }
 
         /// <summary>
@@ -287,13 +298,7 @@ namespace UnityEngine
                     b.Call("Start");
                 }
             });
-            Each(Behaviours(), b =>
-            {
-                if (b.enabled)
-                {
-                    b.Call("Update");
-                }
-            });
+            Send("Update");
             foreach (var coroutine in routines.ToList())
             {
                 var owner = coroutine.owner;
@@ -306,13 +311,7 @@ namespace UnityEngine
                     coroutine.Step();
                 }
             }
-            Each(Behaviours(), b =>
-            {
-                if (b.enabled)
-                {
-                    b.Call("LateUpdate");
-                }
-            });
+            Send("LateUpdate");
         }
     }
 }
