@@ -141,6 +141,8 @@ namespace UnityEngine
     {
         internal bool awoken, started;
 
+        internal bool live => !destroyed && gameObject.activeSelf;
+
         internal void Call(string methodName, object value = null)
         {
             var method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
@@ -228,7 +230,7 @@ namespace UnityEngine
         /// </summary>
         public static void Quit()
         {
-            Engine.Each(Engine.Behaviours(), b => b.Call("OnApplicationQuit"));
+            Engine.Each(Engine.Components(), b => b.Call("OnApplicationQuit"));
         }
     }
 
@@ -255,7 +257,7 @@ namespace UnityEngine
             Time.time = 0f;
         }
 
-        internal static IEnumerable<Component> Behaviours()
+        internal static IEnumerable<Component> Components()
         {
             return objects.SelectMany(o => o.components);
         }
@@ -264,7 +266,7 @@ namespace UnityEngine
         {
             foreach (var behaviour in components.OfType<MonoBehaviour>().ToList())
             {
-                if (!behaviour.destroyed && behaviour.gameObject.activeSelf)
+                if (behaviour.live)
                 {
                     action(behaviour);
                 }
@@ -273,7 +275,7 @@ namespace UnityEngine
 
         static void Send(string methodName)
         {
-            Each(Behaviours(), b =>
+            Each(Components(), b =>
             {
                 if (b.enabled)
                 {
@@ -289,8 +291,8 @@ namespace UnityEngine
         {
             frame++;
             Time.time += step;
-            Each(Behaviours(), b => b.Wake());
-            Each(Behaviours(), b =>
+            Each(Components(), b => b.Wake());
+            Each(Components(), b =>
             {
                 if (b.enabled && !b.started)
                 {
@@ -301,8 +303,7 @@ namespace UnityEngine
             Send("Update");
             foreach (var coroutine in routines.ToList())
             {
-                var owner = coroutine.owner;
-                if (owner.destroyed || !owner.gameObject.activeSelf)
+                if (!coroutine.owner.live)
                 {
                     routines.Remove(coroutine);
                 }
