@@ -29,7 +29,7 @@ public class Scene
     {
         foreach (var field in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public))
         {
-            if (!field.IsNotSerialized && field.GetValue(behaviour) == null && typeof(Component).IsAssignableFrom(field.FieldType))
+            if (!field.IsDefined(typeof(NonSerializedAttribute)) && field.GetValue(behaviour) == null && typeof(Component).IsAssignableFrom(field.FieldType))
             {
                 field.SetValue(behaviour, new GameObject().AddComponent(field.FieldType));
             }
