@@ -6,6 +6,6 @@ public class SliderNumber : MonoBehaviour {
 
 	public void SetValue (float val) {
 		// "F1" rounds to one decimal, e.g. 3.46 gives "3.5".
-		number.text =  ""+val.ToString("F1");
+		number.text = val.ToString("F1");
 	}
 }
