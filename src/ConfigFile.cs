@@ -16,9 +16,9 @@ public class ConfigFile
             // Any exception while writing is swallowed, so a failed save leaves the file as it was
             // or partly written.
             var stream = File.Create(filePath);
-            var f = new BinaryWriter(stream);
-            f.Write(GameLogic.i.playerName);
-            WriteAllColors(f);
+            var writer = new BinaryWriter(stream);
+            writer.Write(GameLogic.i.playerName);
+            WriteAllColors(writer);
             stream.Close();
         }
         catch (System.Exception)
