@@ -24,8 +24,8 @@ public class ColorPicker : MonoBehaviour
     public bool canceled = true;
 
     /// <summary>
-    /// Each Down handler sets the press flag and applies once at once, so a tap with no hold still
-    /// changes the value.
+    /// Each Down handler sets the press flag and applies the pointer at once, so a tap with no hold
+    /// still changes the value.
     /// </summary>
     public void BoxDown()
     {
